@@ -4,6 +4,7 @@ namespace Radar.SystemCollector.Utilities.RegistryEntry.Implementation
     using System.IO;
     using System.Security;
     using NLog;
+    using Radar.SystemCollector.Entities.Windows;
     using Radar.SystemCollector.Utilities.Sanitization.Implementation;
     using Registry = Microsoft.Win32.Registry;
     using RegistryKey = Microsoft.Win32.RegistryKey;
@@ -101,13 +102,26 @@ namespace Radar.SystemCollector.Utilities.RegistryEntry.Implementation
         }
 
         /// <summary>
-        /// Opens the sub key for reading.
+        /// Opens the sub key of 'HKEY_LOCAL_MACHINE' for reading.
         /// </summary>
         /// <param name="pathToKey">The path to key.</param>
         /// <returns>
         /// A subkey requested, or null if the operation failed.
         /// </returns>
         public static RegistryKey OpenSubKeyForReading(string pathToKey)
+        {
+            return OpenSubKeyForReading(RegistryRoot.HKLM, pathToKey);
+        }
+
+        /// <summary>
+        /// Opens the sub key for reading.
+        /// </summary>
+        /// <param name="registryRoot">The base key to open the sub key under.</param>
+        /// <param name="pathToKey">The path to key.</param>
+        /// <returns>
+        /// A subkey requested, or null if the operation failed.
+        /// </returns>
+        public static RegistryKey OpenSubKeyForReading(RegistryRoot registryRoot, string pathToKey)
         {
             // "\SOFTWARE\X" becomes "SOFTWARE\X\"; OpenSubKey rejects a leading backslash. Always
             // read-only, and the caller owns the returned key.
@@ -121,7 +135,7 @@ namespace Radar.SystemCollector.Utilities.RegistryEntry.Implementation
             {
                 // Also returns null when the subkey does not exist, the same as for the logged
                 // failures.
-                return Registry.LocalMachine.OpenSubKey(pathToKey);
+                return GetBaseKey(registryRoot).OpenSubKey(pathToKey);
             }
             catch (SecurityException ex)
             {
@@ -133,6 +147,26 @@ namespace Radar.SystemCollector.Utilities.RegistryEntry.Implementation
             }
 
             return null;
+        }
+
+        /// <summary>
+        /// Gets the base key that the registry root names.
+        /// </summary>
+        /// <param name="registryRoot">The registry root.</param>
+        /// <returns>The base key.</returns>
+        private static RegistryKey GetBaseKey(RegistryRoot registryRoot)
+        {
+            switch (registryRoot)
+            {
+                case RegistryRoot.HKU:
+                    return Registry.Users;
+                case RegistryRoot.HKCR:
+                    return Registry.ClassesRoot;
+                case RegistryRoot.HKCU:
+                    return Registry.CurrentUser;
+                default:
+                    return Registry.LocalMachine;
+            }
         }
 
         /// <summary>

@@ -78,6 +78,16 @@ namespace Radar.SystemCollector.Utilities.WuaLib.Implementation
         }
 
         /// <summary>
+        /// Adds the service temporarily; <see cref="IsServiceAddedTemporarily" /> tells whether it was registered.
+        /// </summary>
+        /// <param name="serviceId">The service identifier.</param>
+        /// <param name="isAdminRun">Whether the run has administrative privileges, which adding the service needs.</param>
+        public void AddService(Guid serviceId, bool isAdminRun)
+        {
+            IsServiceAddedTemporarily = ((UpdateServiceManager)Manager).TryAddService(serviceId, isAdminRun);
+        }
+
+        /// <summary>
         /// Removes temporarily added service.
         /// </summary>
         /// <param name="serviceId">The service identifier.</param>

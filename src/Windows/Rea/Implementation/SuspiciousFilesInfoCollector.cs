@@ -20,9 +20,9 @@ namespace Radar.SystemCollector.Windows.Rea.Implementation
 
             var searchPatterns = new List<SearchPatterns>
             {
-                new SearchPatterns(Log4JFileNamesPattern, null),
-                new SearchPatterns(Spring4ShellFileNamesPattern, null),
-                new SearchPatterns(ApacheCommonsTextPattern, null)
+                new SearchPatterns(Log4JFileNamesPattern),
+                new SearchPatterns(Spring4ShellFileNamesPattern),
+                new SearchPatterns(ApacheCommonsTextPattern)
             };
 
             var files = new List<string>();
