@@ -1,7 +1,6 @@
 namespace Radar.SystemCollector.Utilities.RegistryEntry.Implementation
 {
     using System;
-    using System.IO;
     using System.Security;
     using NLog;
     using Radar.SystemCollector.Entities.Windows;
@@ -61,7 +60,7 @@ namespace Radar.SystemCollector.Utilities.RegistryEntry.Implementation
             // Relative paths get the HKLM root, for example "SOFTWARE\X" becomes
             // "HKEY_LOCAL_MACHINE\SOFTWARE\X". The StartsWith check is case-sensitive and
             // culture-based.
-            string key = !pathToKey.StartsWith(DefaultKey) ? Path.Combine(DefaultKey, pathToKey) : pathToKey;
+            string key = !pathToKey.StartsWith(DefaultKey) ? $"{DefaultKey}\\{pathToKey}" : pathToKey;
             try
             {
                 // Registry.GetValue returns null when the key does not exist, and the default

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Threading;
 using Newtonsoft.Json;
@@ -45,16 +44,16 @@ namespace Radar.SystemCollector.Windows.Rea.Implementation
                     // as software.
                     IEnumerable<string> installKeyNames = registryKey?.GetSubKeyNames().Where(subKey =>
                          !string.IsNullOrEmpty(subKey) &&
-                         RegistryUtilities.TryGetValueFromRegistry(Path.Combine(registryKey.Name, subKey), "DisplayName", out var keyName) &&
+                         RegistryUtilities.TryGetValueFromRegistry($"{registryKey.Name}\\{subKey}", "DisplayName", out var keyName) &&
                          !Regex.IsMatch(keyName, WindowsUpdatesPattern)) ?? Enumerable.Empty<string>();
 
                     token.ThrowIfCancellationRequested();
 
                     foreach (string installKeyName in installKeyNames)
                     {
-						var displayName = RegistryUtilities.GetValueFromRegistry(Path.Combine(registryKey.Name, installKeyName), 
+						var displayName = RegistryUtilities.GetValueFromRegistry($"{registryKey.Name}\\{installKeyName}", 
                             "DisplayName");
-						var displayVersion = RegistryUtilities.GetValueFromRegistry(Path.Combine(registryKey.Name, installKeyName), 
+						var displayVersion = RegistryUtilities.GetValueFromRegistry($"{registryKey.Name}\\{installKeyName}", 
                             "DisplayVersion");
 						// Entries are matched by name ignoring case: the same name and version is
 						// dropped as a duplicate, and the same name with another version is kept
@@ -79,8 +78,8 @@ namespace Radar.SystemCollector.Windows.Rea.Implementation
 							Version = displayVersion,
 							Source = registryKey.Name,
 							Entry = installKeyName,
-							Publisher = RegistryUtilities.GetValueFromRegistry(Path.Combine(registryKey.Name, installKeyName), "Publisher"),
-							InstallDate = RegistryUtilities.GetValueFromRegistry(Path.Combine(registryKey.Name, installKeyName), "InstallDate")
+							Publisher = RegistryUtilities.GetValueFromRegistry($"{registryKey.Name}\\{installKeyName}", "Publisher"),
+							InstallDate = RegistryUtilities.GetValueFromRegistry($"{registryKey.Name}\\{installKeyName}", "InstallDate")
 						});
 					}
 				}
