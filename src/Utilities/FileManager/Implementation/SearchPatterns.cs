@@ -35,14 +35,14 @@ namespace Radar.SystemCollector.Utilities.FileManager.Implementation
             {
                 // Looks for an escaped dot in the regex text, which is taken to mark the start of
                 // the extension.
-                int pos = fileName.LastIndexOf(@"\.", StringComparison.Ordinal);
+                int pos = fileName.LastIndexOf(@"\.", StringComparison.Ordinal) + 1;
 
                 int lastCharPos = fileName.Length - 1;
 
                 // At least three characters must follow the escaped dot, and a trailing anchor is
                 // trimmed. Example: "web\.config$" gives "config"; "a\.cs" is too short and gives
                 // an empty string.
-                FileExtension = (pos > -1) && (pos < lastCharPos - 2) ?
+                FileExtension = (pos > 0) && (pos < lastCharPos - 2) ?
                     fileName.Substring(pos + 1).Trim('$') :
                     string.Empty;
             }
