@@ -35,7 +35,7 @@ namespace Radar.SystemCollector.Windows.Rea.Implementation
 							IpAddresses = n.GetIPProperties().UnicastAddresses.Select(
 								info => new IpAddressInfo(
 									info.Address?.ToString(),
-									info.PrefixOrigin != PrefixOrigin.Manual)).ToList()
+									info.PrefixOrigin != PrefixOrigin.Manual) { PrefixOrigin = (int)info.PrefixOrigin }).ToList()
 						});
 			}
 			catch (NetworkInformationException nie)
