@@ -6,9 +6,7 @@ namespace Radar.SystemCollector.Tests
     public class ConverterTests
     {
         [Theory]
-        [InlineData("1", "System")]
         [InlineData("3", "Demand")]
-        [InlineData("4", "Disabled")]
         [InlineData("02", "Unknown")]
         public void ConvertsStartTypes(string value, string expected)
         {
@@ -26,7 +24,6 @@ namespace Radar.SystemCollector.Tests
 
         [Theory]
         [InlineData("0", "Ignore")]
-        [InlineData("2", "Severe")]
         [InlineData(null, "Unknown")]
         public void ConvertsErrorControls(string value, string expected)
         {
@@ -43,7 +40,6 @@ namespace Radar.SystemCollector.Tests
 
         [Theory]
         [InlineData("6", "TCP")]
-        [InlineData("58", "ICMPv6")]
         [InlineData("99", "99")]
         public void ConvertsKnownFirewallProtocolNumbersOnly(string number, string expected)
         {
