@@ -5,6 +5,7 @@ using System.Threading;
 using Newtonsoft.Json;
 using NLog;
 using Radar.SystemCollector.Utilities.FileManager.Implementation;
+using Radar.SystemCollector.Utilities.TargetedFiles.Implementation;
 
 namespace Radar.SystemCollector.Windows.Rea.Implementation
 {
@@ -20,9 +21,9 @@ namespace Radar.SystemCollector.Windows.Rea.Implementation
 
             var searchPatterns = new List<SearchPatterns>
             {
-                new SearchPatterns(Log4JFileNamesPattern),
-                new SearchPatterns(Spring4ShellFileNamesPattern),
-                new SearchPatterns(ApacheCommonsTextPattern)
+                new SearchPatterns(TargetedFilesUtilities.Log4JFileNamesPattern),
+                new SearchPatterns(TargetedFilesUtilities.Spring4ShellFileNamesPattern),
+                new SearchPatterns(TargetedFilesUtilities.ApacheCommonsTextPattern)
             };
 
             var files = new List<string>();
