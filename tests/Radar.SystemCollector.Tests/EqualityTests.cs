@@ -22,6 +22,7 @@ namespace Radar.SystemCollector.Tests
         public void UpdatesAreEqualWhateverTheOrderOfTheirIds()
         {
             Assert.Equal(Update("KB1", "1", "2"), Update("KB1", "2", "1"));
+            Assert.Equal(Update("KB1", "1", "2").GetHashCode(), Update("KB1", "2", "1").GetHashCode());
             Assert.NotEqual(Update("KB1", "1", "2"), Update("KB2", "1", "2"));
             Assert.NotEqual(Update("KB1", "1"), Update("KB1", "1", "2"));
         }

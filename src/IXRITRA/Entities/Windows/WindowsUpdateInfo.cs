@@ -38,14 +38,13 @@ namespace Radar.SystemCollector.IXRITRA.Entities.Windows
         public override bool Equals(object obj) => Equals(obj as WindowsUpdateInfo);
 
         /// <summary>
-        /// The lists are joined unsorted, so two equal entries whose lists differ in order can hash
-        /// differently.
+        /// The lists are sorted before joining, as in Equals, so equal entries hash alike.
         /// </summary>
         public override int GetHashCode() =>
             (this.UpdateId,
             this.Title,
-            string.Join(string.Empty, this.Articles),
-            string.Join(string.Empty, this.Bulletins),
-            string.Join(string.Empty, this.SupersededUpdates)).GetHashCode();
+            string.Join(string.Empty, this.Articles.OrderBy(a => a)),
+            string.Join(string.Empty, this.Bulletins.OrderBy(b => b)),
+            string.Join(string.Empty, this.SupersededUpdates.OrderBy(s => s))).GetHashCode();
     }
 }
