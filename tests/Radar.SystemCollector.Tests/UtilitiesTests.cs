@@ -2,6 +2,7 @@ using System.Linq;
 using System.Net.NetworkInformation;
 using Radar.SystemCollector.IXRITRA.Entities;
 using Radar.SystemCollector.IXRITRA.Entities.Windows;
+using Radar.SystemCollector.Utilities.Diagnostics.Implementation;
 using Radar.SystemCollector.Utilities.FileManager.Implementation;
 using Radar.SystemCollector.Utilities.IXRITRA;
 using Radar.SystemCollector.Utilities.Sanitization.Implementation;
@@ -27,6 +28,12 @@ namespace Radar.SystemCollector.Tests
 
             address.PrefixOrigin = 1;
             Assert.False(address.IsDynamic);
+        }
+
+        [Fact]
+        public void AChildThatOutlivesTheTimeoutFails()
+        {
+            Assert.False(ProcessUtilities.TryGetInvokedProcessOutput("sleep", "20", out _));
         }
 
         [Fact]

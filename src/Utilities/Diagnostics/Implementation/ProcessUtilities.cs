@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
+using System.Threading.Tasks;
 
 namespace Radar.SystemCollector.Utilities.Diagnostics.Implementation
 {
@@ -56,18 +57,19 @@ namespace Radar.SystemCollector.Utilities.Diagnostics.Implementation
                 };
 
                 process.Start();
-                // Reading to the end blocks until the child closes stdout, so the timeout below
-                // applies only after that point.
-                output = process.StandardOutput.ReadToEnd().Trim();
+                // Read in the background, so the timeout below applies while the child holds stdout.
+                Task<string> reading = process.StandardOutput.ReadToEndAsync();
 
-                // A non-zero exit code or a timeout both return false, but the output read so far
-                // is still handed back.
+                // A non-zero exit code returns false with the output read; a timeout returns false
+                // with no output.
                 if (process.WaitForExit((int)ProcessTimeout.TotalMilliseconds))
                 {
+                    output = reading.Result.Trim();
                     return process.ExitCode == 0;
                 }
 
                 process.Kill();
+                output = string.Empty;
                 return false;
             }
         }
