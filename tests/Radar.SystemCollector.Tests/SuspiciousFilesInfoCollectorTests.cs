@@ -23,6 +23,16 @@ namespace Radar.SystemCollector.Tests
             var collector = new SuspiciousFilesInfoCollector(DateTime.UtcNow, TimeSpan.FromSeconds(1), CancellationToken.None);
 
             Assert.Null(collector.SuspiciousFileCollection);
+            var budgetSpentAnHourAgo = new SuspiciousFilesInfoCollector(DateTime.UtcNow.AddHours(-2), TimeSpan.FromHours(1), CancellationToken.None);
+            Assert.Null(budgetSpentAnHourAgo.SuspiciousFileCollection);
+        }
+
+        [Fact]
+        public void CallerCancellingStopsTheSearch()
+        {
+            var cancelled = new CancellationToken(true);
+
+            Assert.ThrowsAny<OperationCanceledException>(() => new SuspiciousFilesInfoCollector(DateTime.UtcNow, TimeSpan.FromSeconds(1), cancelled));
         }
     }
 }

@@ -28,13 +28,15 @@ namespace Radar.SystemCollector.Windows.Rea.Implementation
 
             var files = new List<string>();
 
-            using (var cts = new CancellationTokenSource(timeout))
+            using (var cts = CancellationTokenSource.CreateLinkedTokenSource(token))
             {
+                // A budget already spent cancels at once.
+                cts.CancelAfter(timeout < TimeSpan.Zero ? TimeSpan.Zero : timeout);
                 try
                 {
                     var extensionsToLookFor = searchPatterns.Select(sp => sp.FileExtension).Distinct().ToList();
                     // The file list is built once, and enumeration stops with
-                    // OperationCanceledException when the timeout fires.
+                    // OperationCanceledException when the timeout fires or the caller cancels.
                     var allFiles = FileSearchingUtilities.GetAllFiles(cts.Token).ToList();
 
                     Log.Info("Base list of files has been loaded sucessfully, searching is about to start.");
@@ -52,7 +54,7 @@ namespace Radar.SystemCollector.Windows.Rea.Implementation
                         }
                     }
                 }
-                catch (OperationCanceledException)
+                catch (OperationCanceledException) when (!token.IsCancellationRequested)
                 {
                     Log.Warn("Targeted file location collection has not finished successfully within the timeout set, hence vulnerabilites detection could be incomplete.");
                     // Returning here skips the assignment below, so after a timeout
@@ -63,8 +65,8 @@ namespace Radar.SystemCollector.Windows.Rea.Implementation
 
             var count = files.Count;
 
-            // The caller's token is not linked to the local timeout source. It is only checked
-            // here, after the search finishes, and cancelling it discards the results gathered.
+            // The caller's token is linked to the local timeout source, so its cancellation
+            // stops the search; this last check discards the results of one that came too late.
             token.ThrowIfCancellationRequested();
 
             Log.Info($"There are {count} targeted locations found.");
