@@ -62,61 +62,70 @@ namespace Radar.SystemCollector.Windows.Rea.Implementation
                     "UseWUServer") == "1";
             Log.Info($"Missing updates collection using {(wuuUseWsus ? "Windows Server Update Services (WSUS)" : "Windows Update Server")} started...");
             searcherWrapper = new UpdateSearcherWrapper();
-            token.ThrowIfCancellationRequested();
-            searcherWrapper.Searcher.Online = true;
-            if (wuuUseWsus)
+            try
             {
-                searcherWrapper.Searcher.ServerSelection = WUApiLib.ServerSelection.ssManagedServer;
-            }
-            else
-            {
-                searcherWrapper.Searcher.ServerSelection = WUApiLib.ServerSelection.ssOthers;
-                var microsoftUpdateServiceStatus = UpdateServiceStatus.Unknown;
-                serviceManagerWrapper = new UpdateServiceManagerWrapper();
-                if(serviceManagerWrapper.IsServiceManagerAvailable)
+                token.ThrowIfCancellationRequested();
+                searcherWrapper.Searcher.Online = true;
+                if (wuuUseWsus)
                 {
-                    microsoftUpdateServiceStatus = serviceManagerWrapper.GetServiceStatus(microsoftUpdateServiceId);
-                    if(microsoftUpdateServiceStatus == UpdateServiceStatus.Absent)
-                    {
-                        serviceManagerWrapper.AddService(microsoftUpdateServiceId, isAdminRun);
-                    }
-                }
-                // Microsoft Update is used if it was already registered or was added just now;
-                // otherwise the search falls back to the Windows Update service.
-                if (serviceManagerWrapper.IsServiceAddedTemporarily || 
-                    microsoftUpdateServiceStatus == UpdateServiceStatus.Present)
-                {
-                    searcherWrapper.Searcher.ServiceID = microsoftUpdateServiceId.ToString();
-                    Log.Info("Microsoft Update service (including other Microsoft products) in use.");
+                    searcherWrapper.Searcher.ServerSelection = WUApiLib.ServerSelection.ssManagedServer;
                 }
                 else
                 {
-                    searcherWrapper.Searcher.ServiceID = windowsUpdateServiceId.ToString();
-                    Log.Info("Windows Update service (only Windows updates) in use.");
+                    searcherWrapper.Searcher.ServerSelection = WUApiLib.ServerSelection.ssOthers;
+                    var microsoftUpdateServiceStatus = UpdateServiceStatus.Unknown;
+                    serviceManagerWrapper = new UpdateServiceManagerWrapper();
+                    if(serviceManagerWrapper.IsServiceManagerAvailable)
+                    {
+                        microsoftUpdateServiceStatus = serviceManagerWrapper.GetServiceStatus(microsoftUpdateServiceId);
+                        if(microsoftUpdateServiceStatus == UpdateServiceStatus.Absent)
+                        {
+                            serviceManagerWrapper.AddService(microsoftUpdateServiceId, isAdminRun);
+                        }
+                    }
+                    // Microsoft Update is used if it was already registered or was added just now;
+                    // otherwise the search falls back to the Windows Update service.
+                    if (serviceManagerWrapper.IsServiceAddedTemporarily || 
+                        microsoftUpdateServiceStatus == UpdateServiceStatus.Present)
+                    {
+                        searcherWrapper.Searcher.ServiceID = microsoftUpdateServiceId.ToString();
+                        Log.Info("Microsoft Update service (including other Microsoft products) in use.");
+                    }
+                    else
+                    {
+                        searcherWrapper.Searcher.ServiceID = windowsUpdateServiceId.ToString();
+                        Log.Info("Windows Update service (only Windows updates) in use.");
+                    }
                 }
+                token.ThrowIfCancellationRequested();
+                // Superseded updates are included in the missing search so their IDs can be read from
+                // the superseding update and filtered out in GetMissingUpdates.
+                searcherWrapper.Searcher.IncludePotentiallySupersededUpdates = true;
+
+                WindowsMissingUpdatesCollection =
+                    GetMissingUpdates(searcherWrapper.GetSelectedUpdates(MissingUpdatesCriteria));
+                token.ThrowIfCancellationRequested();
+
+                // Reset before the pending search so installed updates are not listed along with
+                // superseded ones.
+                searcherWrapper.Searcher.IncludePotentiallySupersededUpdates = false;
+                WindowsMissingUpdatesCollection =
+                    WindowsMissingUpdatesCollection.Concat(
+                    GetRebootPendingUpdates(
+                    searcherWrapper.GetSelectedUpdates(PendingUpdatesCriteria)));
+                var countOfMissingUpdatesFound = WindowsMissingUpdatesCollection.Count();
+                Log.Info(
+                    countOfMissingUpdatesFound > 0
+                        ? $"There are {countOfMissingUpdatesFound} missing updates."
+                        : "No missing updates have been found.");
+                Log.Info($"Missing updates collection using {(wuuUseWsus ? "Windows Server Update Services (WSUS)" : "Windows Update Server")} ended.");
             }
-            token.ThrowIfCancellationRequested();
-            // Superseded updates are included in the missing search so their IDs can be read from
-            // the superseding update and filtered out in GetMissingUpdates.
-            searcherWrapper.Searcher.IncludePotentiallySupersededUpdates = true;
-
-            WindowsMissingUpdatesCollection =
-                GetMissingUpdates(searcherWrapper.GetSelectedUpdates(MissingUpdatesCriteria));
-            token.ThrowIfCancellationRequested();
-
-            // Reset before the pending search so installed updates are not listed along with
-            // superseded ones.
-            searcherWrapper.Searcher.IncludePotentiallySupersededUpdates = false;
-            WindowsMissingUpdatesCollection =
-                WindowsMissingUpdatesCollection.Concat(
-                GetRebootPendingUpdates(
-                searcherWrapper.GetSelectedUpdates(PendingUpdatesCriteria)));
-            var countOfMissingUpdatesFound = WindowsMissingUpdatesCollection.Count();
-            Log.Info(
-                countOfMissingUpdatesFound > 0
-                    ? $"There are {countOfMissingUpdatesFound} missing updates."
-                    : "No missing updates have been found.");
-            Log.Info($"Missing updates collection using {(wuuUseWsus ? "Windows Server Update Services (WSUS)" : "Windows Update Server")} ended.");
+            catch
+            {
+                // A failure releases the wrappers and removes a service added temporarily above.
+                Dispose();
+                throw;
+            }
         }
 
         private static IEnumerable<MissingUpdatesInfo> GetMissingUpdates(IEnumerable<IUpdate> updates)

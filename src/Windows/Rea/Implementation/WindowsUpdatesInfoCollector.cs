@@ -42,72 +42,81 @@ namespace Radar.SystemCollector.Windows.Rea.Implementation
             Log.Info($"Windows updates collection using {(usingWsus ? "Windows Server Update Services (WSUS)" : "Windows Update Server")} started...");
 
             searcherWrapper = new UpdateSearcherWrapper();
-            token.ThrowIfCancellationRequested();
-            // Online is set before any search so results come from the server, not only the local
-            // cache.
-            searcherWrapper.Searcher.Online = true;
-
-            if (usingWsus)
+            try
             {
-                searcherWrapper.Searcher.ServerSelection = WUApiLib.ServerSelection.ssManagedServer;
-            }
-            else
-            {
-                // Only search for Windows updates using internet connection (no SCCM or WSUS)
-                searcherWrapper.Searcher.ServerSelection = WUApiLib.ServerSelection.ssOthers;
+                token.ThrowIfCancellationRequested();
+                // Online is set before any search so results come from the server, not only the local
+                // cache.
+                searcherWrapper.Searcher.Online = true;
 
-                // Check Microsoft Update service status
-                UpdateServiceStatus updateServiceStatus = UpdateServiceStatus.Unknown;
-                // The service manager exists only in the non-WSUS branch, which is why Dispose
-                // uses null-conditional calls.
-                serviceManagerWrapper = new UpdateServiceManagerWrapper();
-                if (serviceManagerWrapper.IsServiceManagerAvailable)
+                if (usingWsus)
                 {
-                    updateServiceStatus = serviceManagerWrapper.GetServiceStatus(microsoftUpdateServiceId);
-                    if (updateServiceStatus == UpdateServiceStatus.Absent)
-                    {
-                        // If Microsoft Update service is not added,
-                        // temporarily add Microsoft Update service to detect
-                        // updates of Microsoft products.
-                        serviceManagerWrapper.AddService(microsoftUpdateServiceId, isAdminRun);
-                    }
-                }
-
-                // Call Windows Host searcher to detect available updates for Microsoft products
-                // If Microsoft Update service was not added successfully yet,
-                // then fallback to use Windows Update.
-                if (serviceManagerWrapper.IsServiceAddedTemporarily || updateServiceStatus == UpdateServiceStatus.Present)
-                {
-                    searcherWrapper.Searcher.ServiceID = microsoftUpdateServiceId.ToString();
-                    Log.Info("Microsoft Update service (including other Microsoft products) in use.");
+                    searcherWrapper.Searcher.ServerSelection = WUApiLib.ServerSelection.ssManagedServer;
                 }
                 else
                 {
-                    searcherWrapper.Searcher.ServiceID = windowsUpdateServiceId.ToString();
-                    Log.Info("Windows Update service (only Windows updates) in use.");
+                    // Only search for Windows updates using internet connection (no SCCM or WSUS)
+                    searcherWrapper.Searcher.ServerSelection = WUApiLib.ServerSelection.ssOthers;
+
+                    // Check Microsoft Update service status
+                    UpdateServiceStatus updateServiceStatus = UpdateServiceStatus.Unknown;
+                    // The service manager exists only in the non-WSUS branch, which is why Dispose
+                    // uses null-conditional calls.
+                    serviceManagerWrapper = new UpdateServiceManagerWrapper();
+                    if (serviceManagerWrapper.IsServiceManagerAvailable)
+                    {
+                        updateServiceStatus = serviceManagerWrapper.GetServiceStatus(microsoftUpdateServiceId);
+                        if (updateServiceStatus == UpdateServiceStatus.Absent)
+                        {
+                            // If Microsoft Update service is not added,
+                            // temporarily add Microsoft Update service to detect
+                            // updates of Microsoft products.
+                            serviceManagerWrapper.AddService(microsoftUpdateServiceId, isAdminRun);
+                        }
+                    }
+
+                    // Call Windows Host searcher to detect available updates for Microsoft products
+                    // If Microsoft Update service was not added successfully yet,
+                    // then fallback to use Windows Update.
+                    if (serviceManagerWrapper.IsServiceAddedTemporarily || updateServiceStatus == UpdateServiceStatus.Present)
+                    {
+                        searcherWrapper.Searcher.ServiceID = microsoftUpdateServiceId.ToString();
+                        Log.Info("Microsoft Update service (including other Microsoft products) in use.");
+                    }
+                    else
+                    {
+                        searcherWrapper.Searcher.ServiceID = windowsUpdateServiceId.ToString();
+                        Log.Info("Windows Update service (only Windows updates) in use.");
+                    }
                 }
+
+                token.ThrowIfCancellationRequested();
+                // Superseded updates are included for the missing search so GetMissingUpdates can see
+                // supersession chains and drop the older ones itself.
+                searcherWrapper.Searcher.IncludePotentiallySupersededUpdates = true;
+                WindowsUpdatesCollection = GetMissingUpdates(searcherWrapper.GetSelectedUpdates(MissingUpdatesCriteria));
+
+                token.ThrowIfCancellationRequested();
+                // Turned off again before the reboot-pending search, which reports only what is
+                // actually installed.
+                searcherWrapper.Searcher.IncludePotentiallySupersededUpdates = false;
+
+                // The queries are lazy; LogUpdateCounters enumerates them once here, and each later
+                // enumeration of the property reruns the filtering over the fetched results.
+                WindowsUpdatesCollection = WindowsUpdatesCollection
+                    .Concat(GetRebootPendingUpdates(searcherWrapper.GetSelectedUpdates(PendingUpdatesCriteria)))
+                    .Concat(GetInstalledUpdates(searcherWrapper.GetAllHistoryEntries(isUpdateHistoryPresent)));
+
+                LogUpdateCounters(WindowsUpdatesCollection);
+
+                Log.Info($"Windows updates collection using {(usingWsus ? "Windows Server Update Services (WSUS)" : "Windows Update Server")} ended.");
             }
-
-            token.ThrowIfCancellationRequested();
-            // Superseded updates are included for the missing search so GetMissingUpdates can see
-            // supersession chains and drop the older ones itself.
-            searcherWrapper.Searcher.IncludePotentiallySupersededUpdates = true;
-            WindowsUpdatesCollection = GetMissingUpdates(searcherWrapper.GetSelectedUpdates(MissingUpdatesCriteria));
-
-            token.ThrowIfCancellationRequested();
-            // Turned off again before the reboot-pending search, which reports only what is
-            // actually installed.
-            searcherWrapper.Searcher.IncludePotentiallySupersededUpdates = false;
-
-            // The queries are lazy; LogUpdateCounters enumerates them once here, and each later
-            // enumeration of the property reruns the filtering over the fetched results.
-            WindowsUpdatesCollection = WindowsUpdatesCollection
-                .Concat(GetRebootPendingUpdates(searcherWrapper.GetSelectedUpdates(PendingUpdatesCriteria)))
-                .Concat(GetInstalledUpdates(searcherWrapper.GetAllHistoryEntries(isUpdateHistoryPresent)));
-
-            LogUpdateCounters(WindowsUpdatesCollection);
-
-            Log.Info($"Windows updates collection using {(usingWsus ? "Windows Server Update Services (WSUS)" : "Windows Update Server")} ended.");
+            catch
+            {
+                // A failure releases the wrappers and removes a service added temporarily above.
+                Dispose();
+                throw;
+            }
         }
 
         [JsonConstructor]
@@ -131,7 +140,7 @@ namespace Radar.SystemCollector.Windows.Rea.Implementation
         private static IEnumerable<UpdateInfo> GetMissingUpdates(IEnumerable<WUApiLib.IUpdate> updates)
         {
             // Filter out all superseded updates, showing only the newer update that supersedes them
-            var supersededUpdates = updates.SelectMany(u => u.SupersededUpdateIDs?.Cast<string>());
+            var supersededUpdates = updates.SelectMany(u => u.SupersededUpdateIDs?.Cast<string>() ?? Enumerable.Empty<string>());
             
             return updates
                 .Where(u => !supersededUpdates.Contains(u.Identity.UpdateID))
