@@ -24,8 +24,7 @@ namespace Radar.SystemCollector.Windows.Rea.Implementation
 			try
 			{
 				NetworkInterface[] networkInterfaces = NetworkInterface.GetAllNetworkInterfaces();
-				// The Select is deferred, so interfaces are read again each time the collection is
-				// enumerated, including by Count below and by serialization.
+				// Read at once, so an error reading an interface is caught below.
 				NetworkInterfacesCollection =
 					networkInterfaces.Select(
 						n => new NetworkInterfaceInfo
@@ -36,7 +35,7 @@ namespace Radar.SystemCollector.Windows.Rea.Implementation
 								info => new IpAddressInfo(
 									info.Address?.ToString(),
 									info.PrefixOrigin != PrefixOrigin.Manual) { PrefixOrigin = (int)info.PrefixOrigin }).ToList()
-						});
+						}).ToList();
 			}
 			catch (NetworkInformationException nie)
 			{

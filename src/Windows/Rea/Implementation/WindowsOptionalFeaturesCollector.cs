@@ -52,10 +52,9 @@ namespace Radar.SystemCollector.Windows.Rea.Implementation
         /// </summary>
         public static IEnumerable<string> ParseOptionalWindowsFeaturesOutput(string optionalFeaturesOutput)
         {
-            // Lines that are only whitespace survive RemoveEmptyEntries and become empty strings
-            // after Trim.
+            // Lines that are only whitespace survive RemoveEmptyEntries, so they are dropped after Trim.
             return optionalFeaturesOutput.Split(new[] { '\n', '\r' }, StringSplitOptions.RemoveEmptyEntries)
-                .Select(line => line.Trim()).OrderBy(l => l).ToArray();
+                .Select(line => line.Trim()).Where(l => l.Length > 0).OrderBy(l => l).ToArray();
         }
     }
 }
