@@ -58,15 +58,15 @@ namespace Radar.SystemCollector.Windows.Rea.Implementation
         {
             // When policy sets UseWUServer to 1, the search goes to the managed server; otherwise
             // a service ID is chosen.
-            var wuuUseWsus = RegistryUtilities.GetValueFromRegistry(@"Software\Policies\Microsoft\Windows\WindowsUpdate\AU", 
+            var usingWsus = RegistryUtilities.GetValueFromRegistry(@"Software\Policies\Microsoft\Windows\WindowsUpdate\AU", 
                     "UseWUServer") == "1";
-            Log.Info($"Missing updates collection using {(wuuUseWsus ? "Windows Server Update Services (WSUS)" : "Windows Update Server")} started...");
+            Log.Info($"Missing updates collection using {(usingWsus ? "Windows Server Update Services (WSUS)" : "Windows Update Server")} started...");
             searcherWrapper = new UpdateSearcherWrapper();
             try
             {
                 token.ThrowIfCancellationRequested();
                 searcherWrapper.Searcher.Online = true;
-                if (wuuUseWsus)
+                if (usingWsus)
                 {
                     searcherWrapper.Searcher.ServerSelection = WUApiLib.ServerSelection.ssManagedServer;
                 }
@@ -118,7 +118,7 @@ namespace Radar.SystemCollector.Windows.Rea.Implementation
                     countOfMissingUpdatesFound > 0
                         ? $"There are {countOfMissingUpdatesFound} missing updates."
                         : "No missing updates have been found.");
-                Log.Info($"Missing updates collection using {(wuuUseWsus ? "Windows Server Update Services (WSUS)" : "Windows Update Server")} ended.");
+                Log.Info($"Missing updates collection using {(usingWsus ? "Windows Server Update Services (WSUS)" : "Windows Update Server")} ended.");
             }
             catch
             {
