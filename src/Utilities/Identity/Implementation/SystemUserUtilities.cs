@@ -35,7 +35,7 @@ namespace Radar.SystemCollector.Utilities.Identity.Implementation
                     // profileList.Name already includes the HKEY_LOCAL_MACHINE root, so the path
                     // passed on is fully qualified.
                     var profilePath =
-                        RegistryUtilities.GetValueFromRegistry($"{profileList.Name}{'\\'}{sid}",
+                        RegistryUtilities.GetValueFromRegistry($"{profileList.Name}\\{sid}",
                             "ProfileImagePath");
 
                     // A missing ProfileImagePath still yields an entry, with a path that is just

@@ -29,7 +29,7 @@ namespace Radar.SystemCollector.Utilities.Sanitization.Implementation
             // Registry strings can carry a terminator and trailing data; everything from the first
             // '\0' is dropped before trimming, so "abc \0xyz" becomes "abc".
             int idx = input.IndexOf(ExplicitNullStringTerminator);
-            if (input.IndexOf(ExplicitNullStringTerminator) != -1)
+            if (idx != -1)
             {
                 return input.Substring(0, idx).Trim();
             }
