@@ -26,9 +26,8 @@ namespace Radar.SystemCollector.IXRITRA.Entities.Windows
                     return string.Empty;
                 }
 
-                var ramInBytes = ByteSize.FromBytes(totalRam);
                 // Whole 1024-based megabytes, for example 8589934592 bytes gives "8192 MB".
-                return ramInBytes.ToString("0 MB");
+                return ByteSize.FromBytes(totalRam).ToString("0 MB");
             }
         }
 

@@ -63,13 +63,11 @@ namespace Radar.SystemCollector.Windows.Rea.Implementation
                 }
             }
 
-            var count = files.Count;
-
             // The caller's token is linked to the local timeout source, so its cancellation
             // stops the search; this last check discards the results of one that came too late.
             token.ThrowIfCancellationRequested();
 
-            Log.Info($"There are {count} targeted locations found.");
+            Log.Info($"There are {files.Count} targeted locations found.");
             SuspiciousFileCollection = files.AsEnumerable();
 
             Log.Info("Targeted file locations collection ended.");
