@@ -57,7 +57,8 @@ namespace Radar.SystemCollector.Utilities.Diagnostics.Implementation
                 };
 
                 process.Start();
-                // Read in the background, so the timeout below applies while the child holds stdout.
+                // Read in the background, so the timeout below applies while the child holds
+                // stdout.
                 Task<string> reading = process.StandardOutput.ReadToEndAsync();
 
                 // A non-zero exit code returns false with the output read; a timeout returns false

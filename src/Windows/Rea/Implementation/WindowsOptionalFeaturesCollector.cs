@@ -52,7 +52,8 @@ namespace Radar.SystemCollector.Windows.Rea.Implementation
         /// </summary>
         public static IEnumerable<string> ParseOptionalWindowsFeaturesOutput(string optionalFeaturesOutput)
         {
-            // Lines that are only whitespace survive RemoveEmptyEntries, so they are dropped after Trim.
+            // Lines that are only whitespace survive RemoveEmptyEntries, so they are dropped
+            // after Trim.
             return optionalFeaturesOutput.Split(new[] { '\n', '\r' }, StringSplitOptions.RemoveEmptyEntries)
                 .Select(line => line.Trim()).Where(l => l.Length > 0).OrderBy(l => l).ToArray();
         }
