@@ -9,23 +9,17 @@ namespace WUApiLib
 {
     public enum ServerSelection
     {
-        ssDefault = 0,
         ssManagedServer = 1,
-        ssWindowsUpdate = 2,
         ssOthers = 3
     }
 
     public enum AddServiceFlag
     {
-        asfAllowPendingRegistration = 1,
-        asfAllowOnlineRegistration = 2,
-        asfRegisterServiceWithAU = 4
+        asfAllowOnlineRegistration = 2
     }
 
     public enum UpdateServiceRegistrationState
     {
-        usrsNotRegistered = 1,
-        usrsRegistrationPending = 2,
         usrsRegistered = 3
     }
 
